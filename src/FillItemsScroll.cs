@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -148,10 +148,13 @@ public class GenerateBuild
 
 
 
-        // Counts wall items per blockKey. At least one wall must exist, otherwise First throws
-        // InvalidOperationException.
+        // Counts wall items per blockKey. A house without walls has nothing to repeat.
         var q = from a in elementBlocks where a.type == "wall" group a by a.blockKey into g select new KeyValuePair<string, int>(g.Key, g.Count());
         var u = q.OrderByDescending(x => x.Value).ToArray();
+        if (u.Length == 0)
+        {
+            return;
+        }
         var res = u.First();
         var maxTypeElement = elementBlocks.First(y => y.blockKey == res.Key);
         Debug.LogError("res:"+res.Key+" "+res.Value+ " cound doplicate:"+ coundDublicate + "maxTypeElement:"+ maxTypeElement);

@@ -50,16 +50,18 @@ public class unlockItems {
   /// </summary>
   /// <param name="obj"></param>
   public void OnUnlockItem(allItemsAndAnimals.items[] obj) {
-   // At least one handler must be subscribed, because invoking an event with no subscribers
-   // throws.
-   changeUnlockItemHandler(obj);
+   if (changeUnlockItemHandler != null) {
+     changeUnlockItemHandler(obj);
+   }
   }
   /// <summary>
   /// добавляет в обработчик новые items 
   /// </summary>
   /// <param name="obj"></param>
   public void OnUnlockAnimal(allItemsAndAnimals.animals[] obj) {
-    changeUnlockAnimalHandler(obj);
+    if (changeUnlockAnimalHandler != null) {
+      changeUnlockAnimalHandler(obj);
+    }
   }
 
   public void load() {

@@ -1,4 +1,4 @@
-using allItemsAndAnimals;
+using static allItemsAndAnimals;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -72,7 +72,7 @@ public class winWindow : MonoBehaviour {
 		string shareTextKey = "shareWinLvl";
 		string imageRefsText = shareImagePath;
 
-        NativeShare.Share(localizeObj.instance().getLanguage(shareTextKey), imageRefsText);
+        NativeShare.Share(localizeObj.instance().getLanguage(shareTextKey), imageRefsText, null);
     }
 
     private void gToMenuProc() {
