@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Example
@@ -39,9 +40,20 @@ namespace Example
             }
         }
 
+        /// <summary>
+        /// NAME may end in a number K (from 1) to press the K-th active object of that name; a
+        /// copy made by Instantiate answers to its prefab's name too.
+        /// </summary>
         private static string Tap(string name)
         {
-            GameObject target = Host.ActiveObjects.LastOrDefault(g => g.name == name);
+            string[] words = name.Split(' ');
+            int index = 1;
+            if (words.Length > 1 && int.TryParse(words[words.Length - 1], out int k))
+            {
+                index = k;
+                name = string.Join(" ", words.Take(words.Length - 1));
+            }
+            GameObject target = Host.ActiveObjects.Where(g => g.name == name || g.name == name + "(Clone)").Skip(index - 1).FirstOrDefault();
             if (target == null)
             {
                 return "no active object named " + name + "\n";
@@ -51,9 +63,29 @@ namespace Example
             return string.Empty;
         }
 
+        /// <summary>
+        /// Drags the index-th block of the open tab onto grid cell (row, col) as a finger would:
+        /// begin sideways, move to the cell, let go.
+        /// </summary>
         private static string Drag(int index, int row, int col)
         {
-            return "nothing to drag\n";
+            createItemCell block = tabBtns.current == null ? null : tabBtns.current.ScrollContent.GetComponentsInChildren<createItemCell>().Skip(index).FirstOrDefault();
+            GridController grid = GameSceneController._instance == null ? null : GameSceneController._instance.gridController;
+            if (block == null || grid == null)
+            {
+                return "no block " + index + " in the open tab\n";
+            }
+            var touch = new PointerEventData(null) { delta = new Vector2(10, 0) };
+            block.OnBeginDrag(touch);
+            Transform cells = grid.parentForChild.transform;
+            cellInfo info = block.GetComponent<cellInfo>();
+            float halfWidth = info.getWidth() * grid.getwidthCell() / 2 / 100;
+            Vector3 target = cells.position + Vector3.Scale(cells.lossyScale, new Vector3(col * grid.getwidthCell(), row * grid.getHeightCell(), 0));
+            Input.mousePosition = new Vector3(target.x + halfWidth, target.y, 0);
+            block.OnDrag(touch);
+            block.OnEndDrag(touch);
+            Host.Frame();
+            return string.Empty;
         }
 
         /// <summary>
@@ -76,9 +108,45 @@ namespace Example
                 {
                     text.Append(" \"").Append(label.text).Append('"');
                 }
+                Button button = go.GetComponent<Button>();
+                if (button != null)
+                {
+                    text.Append(button.enabled && button.interactable ? " [button]" : " [button off]");
+                }
+                Toggle toggle = go.GetComponent<Toggle>();
+                if (toggle != null)
+                {
+                    text.Append(toggle.isOn ? " [on]" : " [off]");
+                }
+                text.Append(BlockData(go));
                 text.AppendLine();
             }
             return text.ToString();
+        }
+    
+
+        /// <summary>
+        /// A panel block: its index in the tab, key, size and facing. A hint image: the block and
+        /// the grid cell it shows, mirrored or not. A grid cell: the block whose anchor it holds.
+        /// </summary>
+        private static string BlockData(GameObject go)
+        {
+            cellInfo info = go.GetComponent<cellInfo>();
+            GameSceneController scene = GameSceneController._instance;
+            if (info != null && go.GetComponent<createItemCell>() != null)
+            {
+                int index = go.transform.parent.GetComponentsInChildren<createItemCell>().ToList().IndexOf(go.GetComponent<createItemCell>());
+                return string.Format(" block {0}: {1} {2}x{3} {4}", index, info.getNameBlock(), info.getWidth(), info.getHeight(), info.isLeft() ? "left" : "right");
+            }
+            if (scene != null && go.name.StartsWith("Blocks/") && go.transform.parent.gameObject == scene.getVisitor().gettipsPlaceContent())
+            {
+                GridController grid = scene.gridController;
+                bool mirrored = go.transform.localScale.x < 0;
+                int col = (int)Math.Round(go.transform.localPosition.x / grid.getwidthCell()) - (mirrored ? 1 : 0);
+                int row = (int)Math.Round(go.transform.localPosition.y / grid.getHeightCell());
+                return string.Format(" hint: row {0} col {1} {2}", row, col, mirrored ? "right" : "left");
+            }
+            return string.Empty;
         }
     }
 }

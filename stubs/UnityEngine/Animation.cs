@@ -7,7 +7,8 @@ using System.Linq;
 namespace UnityEngine
 {
     /// <summary>
-    /// A clip the host defines; it starts on a trigger, or on a bool set as "name=true".
+    /// A clip the host defines; it starts on a trigger, on a bool set as "name=true", or, when
+    /// its start is empty, as the default state whenever the component is enabled.
     /// </summary>
     [Serializable]
     public class HostClip
@@ -19,7 +20,7 @@ namespace UnityEngine
         public List<float> eventTimes = new List<float>();
     }
 
-    public abstract class Animated : Behaviour
+    public abstract class Animated : MonoBehaviour
     {
         private static readonly List<Animated> playing = new List<Animated>();
 
@@ -38,6 +39,11 @@ namespace UnityEngine
                 clip.eventNames.Add(e.message);
             }
             clips.Add(clip);
+        }
+
+        private void OnEnable()
+        {
+            PlayClip(string.Empty);
         }
 
         protected void PlayClip(string start)
