@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,42 @@ namespace Tests
         }
 
         public static GameController Controller => GameController.instance();
+
+        public static string Do(params string[] commands)
+        {
+            return string.Concat(commands.Select(Game.Command));
+        }
+
+        /// <summary>The hint as `show` prints it: (key, row, col, facing) for each block image.</summary>
+        public static (string key, int row, int col, string facing)[] Hint()
+        {
+            return Game.Show().Split('\n').Select(l => Regex.Match(l, @"Blocks/(\w+) hint: row (\d+) col (\d+) (\w+)"))
+                .Where(m => m.Success)
+                .Select(m => (m.Groups[1].Value, int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value), m.Groups[4].Value)).ToArray();
+        }
+
+        /// <summary>Opens the tab that holds the block and gives its index there with that facing.</summary>
+        public static int OpenTabOf(string key, string facing)
+        {
+            string type = Controller.allItemAndAnimals.getItemByKey(key).typeBlock;
+            Do("tap " + (type == "column" ? "arch" : type == "window" ? "wall" : type));
+            Match found = Regex.Match(Game.Show(), @"block (\d+): " + key + @" \d+x\d+ " + facing);
+            return int.Parse(found.Groups[1].Value);
+        }
+
+        /// <summary>
+        /// Reads the open hint with `show`, closes it with a tap on the paper, and drops every
+        /// block on its place (but the last leaveOut ones).
+        /// </summary>
+        public static void BuildHouse(int leaveOut = 0)
+        {
+            var hint = Hint();
+            Do("tap paper", "wait 0.5");
+            foreach (var block in hint.Take(hint.Length - leaveOut))
+            {
+                Do("drag " + OpenTabOf(block.key, block.facing) + " " + block.row + " " + block.col);
+            }
+        }
 
         public static object Call(object target, string method, params object[] args)
         {
