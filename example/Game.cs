@@ -108,6 +108,11 @@ namespace Example
                 {
                     text.Append(" \"").Append(label.text).Append('"');
                 }
+                Image image = go.GetComponent<Image>();
+                if (image != null && (image.overrideSprite ?? image.sprite) != null)
+                {
+                    text.Append(" <").Append((image.overrideSprite ?? image.sprite).name).Append('>');
+                }
                 Button button = go.GetComponent<Button>();
                 if (button != null)
                 {

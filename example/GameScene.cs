@@ -42,8 +42,8 @@ namespace Example
             Set(game, "scrollRectItemPanel", scroll);
             Set(game, "parentWindow", windows);
             Set(game, "winWindowPref", WinWindow());
-            Set(game, "loseWindowPref", LoseWindow("lose"));
-            Set(game, "exitWindow", LoseWindow("exit"));
+            Set(game, "loseWindowPref", LoseWindow("loseWindow"));
+            Set(game, "exitWindow", LoseWindow("leaveWindow"));
             Set(game, "carContent", NewItemsCar());
             Set(game, "happySec", 1f);
             Set(game, "rayCastPane", blocker);

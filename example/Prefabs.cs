@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -7,28 +9,108 @@ namespace Example
     /// </summary>
     internal static class Prefabs
     {
-        /// <summary>A message window (messageOkWindow) showing the localization key's text.</summary>
+        /// <summary>
+        /// A message window (messageOkWindow) showing the text of key from the game's own table
+        /// (localization.json, through localizationControllerObj); OK and close both close it.
+        /// </summary>
         internal static GameObject MessageOk(string key)
         {
-            return Host.Prefab(new GameObject("messageOk"));
+            GameObject go = Host.Prefab(new GameObject("message"));
+            messageOkWindow window = Scenes.Add<messageOkWindow>(go);
+            Text text = Scenes.Add<Text>(Scenes.Make("text", go));
+            Scenes.Add<localizationControllerObj>(go).listTexts = new List<localizationController.keyText>
+            {
+                new localizationController.keyText { key = key, _texUI = text },
+            };
+            Scenes.Set(window, "messageText", text);
+            Scenes.Set(window, "thisWindow", go);
+            Press(go, "ok", window, "clickOK", "ok");
+            Press(go, "close", window, "clickClose", null);
+            return go;
         }
 
-        /// <summary>The shop window (PurchaseController).</summary>
+        /// <summary>
+        /// The shop window (PurchaseController): a button with its price for all levels, medium and
+        /// hard, the locked pictures they take once owned, and close.
+        /// </summary>
         internal static GameObject Shop()
         {
-            return Host.Prefab(new GameObject("shop"));
+            GameObject go = Host.Prefab(new GameObject("shopWindow"));
+            PurchaseController shop = Scenes.Add<PurchaseController>(go);
+            Localized(go, "title", "shopTitle");
+            shop.ImageAll = Product(go, shop, "all", "buyAll", "BuyAll", "btnTextAll");
+            shop.ImageNormal = Product(go, shop, "medium", "buyMedium", "BuyMedium", "btnTextMedium");
+            shop.ImageHard = Product(go, shop, "hard", "buyHard", "BuyHard", "btnTextHard");
+            shop.LockAllImag = Scenes.Blank("allOwned");
+            shop.NormalLockImag = Scenes.Blank("mediumOwned");
+            shop.LockhardImg = Scenes.Blank("hardOwned");
+            shop.destroyWind = go;
+            shop.destroyWindow = go;
+            Press(go, "close", shop, "closeWind", "close");
+            return go;
         }
 
-        /// <summary>The share window (shareWind).</summary>
+        /// <summary>A buy button named "buy NAME" with its label and its price text.</summary>
+        private static Button Product(GameObject shop, PurchaseController controller, string name, string term, string method, string priceField)
+        {
+            Button button = Press(shop, "buy " + name, controller, method, term);
+            Scenes.Add<Image>(button.gameObject);
+            Scenes.Set(controller, priceField, Scenes.Add<Text>(Scenes.Make("price", button.gameObject)));
+            return button;
+        }
+
+        /// <summary>
+        /// The share window (shareWind) that offers sharing once a difficulty is unlocked: its
+        /// text, its header, share and close.
+        /// </summary>
         internal static GameObject ShareWindow()
         {
-            return Host.Prefab(new GameObject("shareWindow"));
+            GameObject go = Host.Prefab(new GameObject("shareWindow"));
+            shareWind share = Scenes.Add<shareWind>(go);
+            Scenes.Set(share, "delWind", go);
+            Scenes.Set(share, "header", Localized(go, "header", "share"));
+            Scenes.Set(share, "text", Scenes.Add<Text>(Scenes.Make("text", go)));
+            Scenes.Set(share, "pathToShareImgAndroid", "shareImg");
+            Scenes.Set(share, "pathToShareImgIOS", "shareImg");
+            Press(go, "share", share, "share", "share");
+            Press(go, "close", share, "close", null);
+            return go;
         }
 
-        /// <summary>The scene loader (ScenesLoader with its Animator and Image) under parent, in the scene.</summary>
+        /// <summary>
+        /// The scene loader under parent, in the scene: ScenesLoader, its Animator (off until a
+        /// load starts) and a full-screen Image that lets touches through until then.
+        /// </summary>
         internal static GameObject Loader(GameObject parent)
         {
-            return Scenes.Make("loader", parent);
+            GameObject go = Scenes.Make("loader", parent);
+            Scenes.Add<Animator>(go).enabled = false;
+            Scenes.Add<Image>(go).raycastTarget = false;
+            Scenes.Add<ScenesLoader>(go);
+            return go;
+        }
+
+        /// <summary>A text under parent showing an I2 term.</summary>
+        internal static Text Localized(GameObject parent, string name, string term)
+        {
+            Text text = Scenes.Add<Text>(Scenes.Make(name, parent));
+            Scenes.Add<I2.Loc.Localize>(text.gameObject).Term = term;
+            return text;
+        }
+
+        /// <summary>
+        /// A button under parent wired to target's public method as the inspector would; with a
+        /// term, it has a label showing it.
+        /// </summary>
+        internal static Button Press(GameObject parent, string name, Object target, string method, string term)
+        {
+            Button button = Scenes.Add<Button>(Scenes.Make(name, parent));
+            button.onClick.AddPersistentListener(target, method);
+            if (term != null)
+            {
+                Localized(button.gameObject, "label", term);
+            }
+            return button;
         }
     }
 }

@@ -28,6 +28,22 @@ namespace Tests
 
         public static GameController Controller => GameController.instance();
 
+        /// <summary>From the difficulty menu, opens the difficulty's level menu and taps the day.</summary>
+        public static void OpenDay(string difficultyButton, int day)
+        {
+            Do("wait 1", "tap " + difficultyButton, "wait 1", "tap day " + day, "wait 1");
+        }
+
+        public static GameObject Active(string name)
+        {
+            return Host.ActiveObjects.FirstOrDefault(g => g.name == name || g.name == name + "(Clone)");
+        }
+
+        public static string TextOf(string window, string label)
+        {
+            return Active(window).transform.Find(label).GetComponent<UnityEngine.UI.Text>().text;
+        }
+
         public static string Do(params string[] commands)
         {
             return string.Concat(commands.Select(Game.Command));
