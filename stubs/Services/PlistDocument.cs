@@ -19,8 +19,8 @@ namespace UnityEditor.iOS.Xcode
         }
 
         /// <summary>
-        /// Reads an XML property list whose top element is a dict. Elements of kinds this reader
-        /// does not know (date, data) are skipped.
+        /// Reads an XML property list whose top element is a dict. Only the kinds the game reads
+        /// (dict, string, integer) are kept; others are skipped.
         /// </summary>
         public void ReadFromString(string text)
         {
@@ -52,21 +52,6 @@ namespace UnityEditor.iOS.Xcode
                     return new PlistElementString(element.Value);
                 case "integer":
                     return new PlistElementInteger(int.Parse(element.Value.Trim(), CultureInfo.InvariantCulture));
-                case "real":
-                    return new PlistElementReal(float.Parse(element.Value.Trim(), CultureInfo.InvariantCulture));
-                case "true":
-                    return new PlistElementBoolean(true);
-                case "false":
-                    return new PlistElementBoolean(false);
-                case "array":
-                    var array = new PlistElementArray();
-                    foreach (XElement child in element.Elements())
-                    {
-                        PlistElement value = ReadElement(child);
-                        if (value != null)
-                            array.values.Add(value);
-                    }
-                    return array;
                 case "dict":
                     var dict = new PlistElementDict();
                     string key = null;
@@ -104,16 +89,6 @@ namespace UnityEditor.iOS.Xcode
         {
             return ((PlistElementInteger)this).value;
         }
-
-        public bool AsBoolean()
-        {
-            return ((PlistElementBoolean)this).value;
-        }
-
-        public float AsReal()
-        {
-            return ((PlistElementReal)this).value;
-        }
     }
 
     public class PlistElementString : PlistElement
@@ -134,31 +109,6 @@ namespace UnityEditor.iOS.Xcode
         {
             value = v;
         }
-    }
-
-    public class PlistElementBoolean : PlistElement
-    {
-        public bool value;
-
-        public PlistElementBoolean(bool v)
-        {
-            value = v;
-        }
-    }
-
-    public class PlistElementReal : PlistElement
-    {
-        public float value;
-
-        public PlistElementReal(float v)
-        {
-            value = v;
-        }
-    }
-
-    public class PlistElementArray : PlistElement
-    {
-        public List<PlistElement> values = new List<PlistElement>();
     }
 
     public class PlistElementDict : PlistElement
