@@ -404,7 +404,7 @@ namespace UnityEngine
                 for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
                 {
                     fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized
+                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
                             && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
                 }
                 return fields;
