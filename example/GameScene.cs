@@ -51,8 +51,7 @@ namespace Example
             Set(game, "tapNextBuild", Make("tapNextBuild", root, false));
             Set(game, "hideObjects", new[] { root.transform.Find("visitor").Find("tips").gameObject });
             Set(game, "visibleObjects", new[] { root.transform.Find("visitor").Find("unlimited").gameObject });
-            Button exit = Add<Button>(Make("exit", root));
-            exit.onClick.AddPersistentListener(game, "ExitLvl");
+            Prefabs.Press(root, "exit", game, "ExitLvl");
             Prefabs.Loader(root);
             root.SetActive(true);
         }
@@ -75,13 +74,6 @@ namespace Example
             return Add<Text>(Make(name, parent));
         }
 
-        private static Button Press(GameObject parent, string name, Object target, string method)
-        {
-            Button button = Add<Button>(Make(name, parent));
-            button.onClick.AddPersistentListener(target, method);
-            return button;
-        }
-
         /// <summary>
         /// The visitor: face (tapped for a tip), day and tips texts, house icons, the hint paper
         /// and the bubble, with the clips whose events the scripts wait for.
@@ -95,7 +87,7 @@ namespace Example
             animator.AddClip("rotateHead", 0.5f, Vector3.zero);
             animator.AddClip("cry", 0.5f, Vector3.zero);
 
-            Image face = Press(go, "face", game, "tapToAnimalface").gameObject.AddComponent<Image>();
+            Image face = Prefabs.Press(go, "face", game, "tapToAnimalface").gameObject.AddComponent<Image>();
             GameObject day = Make("dayPanel", go);
             Add<Image>(day);
             GameObject housesArea = Sized(Make("housesArea", go), 400, 300);
@@ -186,10 +178,10 @@ namespace Example
             GameObject go = Host.Prefab(new GameObject("win"));
             winWindow win = Add<winWindow>(go);
             Set(win, "youWinText", Label(go, "title"));
-            Set(win, "next", Press(go, "next", win, "goToNextLvl"));
+            Set(win, "next", Prefabs.Press(go, "next", win, "goToNextLvl"));
             Set(win, "shareImagePath", "shareImg");
-            Press(go, "menu", win, "goToMenu");
-            Press(go, "share", win, "Share");
+            Prefabs.Press(go, "menu", win, "goToMenu");
+            Prefabs.Press(go, "share", win, "Share");
             return go;
         }
 
@@ -200,14 +192,14 @@ namespace Example
             loseWindow lose = Add<loseWindow>(go);
             Set(lose, "main", Label(go, "title"));
             Set(lose, "remainingLevels", Label(go, "houses"));
-            Set(lose, "closeObj", Press(go, "close", lose, "closeWind").gameObject);
-            Set(lose, "restartObj", Press(go, "restart", lose, "restart").gameObject);
+            Set(lose, "closeObj", Prefabs.Press(go, "close", lose, "closeWind").gameObject);
+            Set(lose, "restartObj", Prefabs.Press(go, "restart", lose, "restart").gameObject);
             Set(lose, "purchasePrefab", Prefabs.Shop());
             Set(lose, "internetNotFound", Prefabs.MessageOk("internetNotFound").GetComponent<messageOkWindow>());
             Set(lose, "shareImagePath", "shareImg");
-            Press(go, "menu", lose, "goToMenu");
-            Press(go, "shop", lose, "Purchase");
-            Press(go, "share", lose, "share");
+            Prefabs.Press(go, "menu", lose, "goToMenu");
+            Prefabs.Press(go, "shop", lose, "Purchase");
+            Prefabs.Press(go, "share", lose, "share");
             return go;
         }
 
@@ -230,7 +222,7 @@ namespace Example
             Set(move, "smokePrefab", Host.Prefab(new GameObject("smoke")));
             Set(move, "marginBottom", 100f);
             Set(move, "newItemSoundPath", "Sounds/click");
-            Button ok = Press(go, "ok", move, "OnClick");
+            Button ok = Prefabs.Press(go, "ok", move, "OnClick");
             ok.gameObject.SetActive(false);
             move.okBtn = ok;
             return go;

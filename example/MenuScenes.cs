@@ -18,8 +18,8 @@ namespace Example
             Prefabs.Press(root, "easy", menu, "OpenEzLvl", "easy");
             viewLvlBtn medium = Level(root, "medium", "OpenNormal", "shareLvl2Sett");
             viewLvlBtn hard = Level(root, "hard", "OpenHard", "shareLvl3Sett");
-            Text settingsLabel = Label(Press(root, "settings", menu, "openSettings").gameObject, "label");
-            GameObject purchase = Press(root, "shop", menu, "OpenPurchase").gameObject;
+            Text settingsLabel = Label(Prefabs.Press(root, "settings", menu, "openSettings").gameObject, "label");
+            GameObject purchase = Prefabs.Press(root, "shop", menu, "OpenPurchase").gameObject;
             Add<localizationControllerObj>(root).listTexts = new List<localizationController.keyText>
             {
                 new localizationController.keyText { key = "settings", _texUI = settingsLabel },
@@ -133,10 +133,10 @@ namespace Example
         {
             GameObject go = Host.Prefab(new GameObject("settingsWindow"));
             systemController settings = Add<systemController>(go);
-            Press(go, "close", settings, "clockClose");
+            Prefabs.Press(go, "close", settings, "clockClose");
             Button sound = Prefabs.Press(go, "sound", settings, "clickSound", "sound");
             Button purchase = Prefabs.Press(go, "shop", settings, "clickPurchase", "buyAll");
-            Button restore = Press(go, "restore", settings, "RestorePurchase");
+            Button restore = Prefabs.Press(go, "restore", settings, "RestorePurchase");
             Button share = Prefabs.Press(go, "share", settings, "ShareButtonClick", "share");
             GameObject rate = Make("rate", go);
             Prefabs.Localized(rate, "label", "rate");
@@ -189,7 +189,7 @@ namespace Example
             LoadMenuGrid grid = Add<LoadMenuGrid>(root);
             grid.contentCell = Make("days", root);
             Add<GridLayoutGroup>(grid.contentCell);
-            Press(root, "back", grid, "goToDiffMenu");
+            Prefabs.Press(root, "back", grid, "goToDiffMenu");
             Prefabs.Loader(root);
 
             GameObject day = Host.Prefab(new GameObject("day"));

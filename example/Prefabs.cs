@@ -25,7 +25,7 @@ namespace Example
             Scenes.Set(window, "messageText", text);
             Scenes.Set(window, "thisWindow", go);
             Press(go, "ok", window, "clickOK", "ok");
-            Press(go, "close", window, "clickClose", null);
+            Press(go, "close", window, "clickClose");
             return go;
         }
 
@@ -73,7 +73,7 @@ namespace Example
             Scenes.Set(share, "pathToShareImgAndroid", "shareImg");
             Scenes.Set(share, "pathToShareImgIOS", "shareImg");
             Press(go, "share", share, "share", "share");
-            Press(go, "close", share, "close", null);
+            Press(go, "close", share, "close");
             return go;
         }
 
@@ -102,7 +102,7 @@ namespace Example
         /// A button under parent wired to target's public method as the inspector would; with a
         /// term, it has a label showing it.
         /// </summary>
-        internal static Button Press(GameObject parent, string name, Object target, string method, string term)
+        internal static Button Press(GameObject parent, string name, Object target, string method, string term = null)
         {
             Button button = Scenes.Add<Button>(Scenes.Make(name, parent));
             button.onClick.AddPersistentListener(target, method);

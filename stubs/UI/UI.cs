@@ -69,7 +69,6 @@ namespace UnityEngine.Events
         [NonSerialized] private List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
 
         public void Invoke()
         {
@@ -112,7 +111,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public Vector2 position;
         public Vector2 delta;
     }
 

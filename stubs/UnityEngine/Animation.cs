@@ -102,8 +102,6 @@ namespace UnityEngine
 
     public class Animator : Animated
     {
-        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
         public void SetTrigger(string name)
         {
             PlayClip(name);
@@ -111,13 +109,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
             PlayClip(name + "=" + (value ? "true" : "false"));
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
         }
     }
 

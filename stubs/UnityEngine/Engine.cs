@@ -14,7 +14,6 @@ namespace UnityEngine
         internal sealed class SceneData
         {
             public string name;
-            public bool loaded = true;
         }
 
         internal static SceneData activeScene = new SceneData { name = string.Empty };
@@ -25,11 +24,6 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         internal static int frame;
-
-        internal static SceneData SceneForNewObjects()
-        {
-            return activeScene;
-        }
 
         internal static void SetScene(GameObject go, SceneData scene, bool prefab)
         {
@@ -83,50 +77,30 @@ namespace UnityEngine
             {
                 return;
             }
-            bool nowLive = go.activeInHierarchy;
-            if (nowLive != go.live)
+            bool changed = go.live != go.activeInHierarchy;
+            go.live = go.activeInHierarchy;
+            foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToList())
             {
-                go.live = nowLive;
-                if (go.transform.parent == null && go.scene != null && !roots.Contains(go))
+                if (go.live && !behaviour.awake)
                 {
-                    roots.Add(go);
-                }
-                foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToList())
-                {
-                    if (nowLive)
-                    {
-                        if (!behaviour.awake)
-                        {
-                            behaviour.awake = true;
-                            behaviours.Add(behaviour);
-                            Invoke(behaviour, "Awake", null);
-                        }
-                        if (behaviour.enabled && go.live)
-                        {
-                            Invoke(behaviour, "OnEnable", null);
-                        }
-                    }
-                    else if (behaviour.awake)
-                    {
-                        StopCoroutines(behaviour);
-                        if (behaviour.enabled)
-                        {
-                            Invoke(behaviour, "OnDisable", null);
-                        }
-                    }
-                }
-            }
-            else if (nowLive)
-            {
-                // A component added to a live object wakes at once.
-                foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().Where(b => !b.awake).ToList())
-                {
+                    // Also a component added to a live object wakes at once.
                     behaviour.awake = true;
                     behaviours.Add(behaviour);
                     Invoke(behaviour, "Awake", null);
                     if (behaviour.enabled && go.live)
                     {
                         Invoke(behaviour, "OnEnable", null);
+                    }
+                }
+                else if (changed && behaviour.awake)
+                {
+                    if (!go.live)
+                    {
+                        StopCoroutines(behaviour);
+                    }
+                    if (behaviour.enabled)
+                    {
+                        Invoke(behaviour, go.live ? "OnEnable" : "OnDisable", null);
                     }
                 }
             }
@@ -235,7 +209,6 @@ namespace UnityEngine
                 c.waiting = current;
                 c.frame = frame;
                 c.time = Time.time;
-                c.realtime = Time.realtimeSinceStartup;
                 return;
             }
         }
@@ -248,8 +221,6 @@ namespace UnityEngine
                     return endOfFrame;
                 case WaitForSeconds w:
                     return !endOfFrame && Time.time >= c.time + w.seconds;
-                case WaitForSecondsRealtime w:
-                    return !endOfFrame && Time.realtimeSinceStartup >= c.realtime + w.waitTime;
                 case CustomYieldInstruction y:
                     return !endOfFrame && !y.keepWaiting;
                 case Coroutine other:
@@ -280,36 +251,31 @@ namespace UnityEngine
         internal static void Frame(float deltaTime)
         {
             frame++;
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
-            Time.frameCount = frame;
-            foreach (MonoBehaviour b in behaviours.ToList())
-            {
-                if (!b.started && !b.destroyed && b.enabled && b.gameObject.live)
-                {
-                    b.started = true;
-                    Invoke(b, "Start", null);
-                }
-            }
-            foreach (MonoBehaviour b in behaviours.ToList())
-            {
-                if (b.started && !b.destroyed && b.enabled && b.gameObject.live)
-                {
-                    Invoke(b, "Update", null);
-                }
-            }
+            SendToRunning("Start", started: false);
+            SendToRunning("Update", started: true);
             RunCoroutines(false);
             Animated.TickAll(deltaTime);
-            foreach (MonoBehaviour b in behaviours.ToList())
-            {
-                if (b.started && !b.destroyed && b.enabled && b.gameObject.live)
-                {
-                    Invoke(b, "OnGUI", null);
-                }
-            }
+            SendToRunning("OnGUI", started: true);
             RunCoroutines(true);
             EndOfFrame();
+        }
+
+        /// <summary>
+        /// Sends a message to every enabled behaviour of a live object that has (or, for Start,
+        /// has not yet) started.
+        /// </summary>
+        private static void SendToRunning(string message, bool started)
+        {
+            foreach (MonoBehaviour b in behaviours.ToList())
+            {
+                if (b.started == started && !b.destroyed && b.enabled && b.gameObject.live)
+                {
+                    b.started = true;
+                    Invoke(b, message, null);
+                }
+            }
         }
 
         internal static void EndOfFrame()
@@ -413,7 +379,6 @@ namespace UnityEngine
             {
                 DestroyNow(root);
             }
-            activeScene.loaded = false;
             activeScene = new SceneData { name = key ?? op.sceneName };
             if (key != null)
             {
@@ -426,8 +391,6 @@ namespace UnityEngine
             op.isDone = true;
             op.progress = 1;
         }
-
-        private static readonly Dictionary<GameObject, GameObject> copies = new Dictionary<GameObject, GameObject>();
 
         internal static T Instantiate<T>(T original, Transform parent) where T : Object
         {
@@ -442,18 +405,7 @@ namespace UnityEngine
                     CopyFields(from, (Component)pair.Value, map);
                 }
             }
-            Transform copyTransform = copy.transform;
-            if (parent != null)
-            {
-                parent.children.Add(copyTransform);
-                copyTransform._parent = parent;
-                SetScene(copy, parent.gameObject.scene, parent.gameObject.isPrefab);
-            }
-            else
-            {
-                SetScene(copy, activeScene, false);
-            }
-            Refresh(copy);
+            copy.transform.SetParent(parent, false);
             return (T)map[original];
         }
 
@@ -472,7 +424,6 @@ namespace UnityEngine
             to.sizeDelta = from.sizeDelta;
             to.pivot = from.pivot;
             to.anchorMin = from.anchorMin;
-            to.anchorMax = from.anchorMax;
             map[from] = to;
             foreach (Component component in source.components.Skip(1))
             {
@@ -500,13 +451,22 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
-                        && Copyable(f.FieldType))
+                    if (IsSerialized(f) && !f.IsInitOnly && Copyable(f.FieldType))
                     {
                         yield return f;
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Unity's rule, for Instantiate and JsonUtility alike: public or [SerializeField] instance
+        /// fields, not [NonSerialized], no delegates.
+        /// </summary>
+        internal static bool IsSerialized(FieldInfo f)
+        {
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
+                && !typeof(Delegate).IsAssignableFrom(f.FieldType);
         }
 
         private static bool Copyable(Type t)
@@ -589,7 +549,6 @@ namespace UnityEngine
             frame = 0;
             Time.time = 0;
             Time.realtimeSinceStartup = 0;
-            Time.deltaTime = 0;
         }
     }
 
@@ -604,7 +563,6 @@ namespace UnityEngine
         internal object waiting;
         internal int frame;
         internal float time;
-        internal float realtime;
         internal bool done;
     }
 
@@ -620,25 +578,14 @@ namespace UnityEngine
 
     public sealed class WaitForSecondsRealtime : CustomYieldInstruction
     {
-        public float waitTime;
-        private float until = -1;
+        private readonly float until;
 
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
+            until = Time.realtimeSinceStartup + time;
         }
 
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0)
-                {
-                    until = Time.realtimeSinceStartup + waitTime;
-                }
-                return Time.realtimeSinceStartup < until;
-            }
-        }
+        public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction

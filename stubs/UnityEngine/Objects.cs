@@ -108,15 +108,7 @@ namespace UnityEngine
             var rect = new RectTransform();
             rect.gameObject = this;
             components.Add(rect);
-            Engine.SetScene(this, Engine.SceneForNewObjects(), false);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
+            Engine.SetScene(this, Engine.activeScene, false);
         }
 
         public GameObject gameObject => this;
@@ -159,11 +151,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return components.OfType<T>().FirstOrDefault();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(type.IsInstanceOfType);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -220,11 +207,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public static GameObject Find(string name)
         {
             return Engine.LiveObjects().FirstOrDefault(g => g.name == name);
@@ -265,7 +247,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
@@ -298,8 +279,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -320,16 +299,6 @@ namespace UnityEngine
             {
                 routine.done = true;
             }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -403,7 +372,7 @@ namespace UnityEngine
             }
             else
             {
-                Engine.SetScene(gameObject, gameObject.isPrefab ? null : gameObject.scene ?? Engine.SceneForNewObjects(), gameObject.isPrefab);
+                Engine.SetScene(gameObject, gameObject.isPrefab ? null : gameObject.scene ?? Engine.activeScene, gameObject.isPrefab);
             }
             if (worldPositionStays)
             {
@@ -423,20 +392,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsFirstSibling()
-        {
-            if (_parent != null)
-            {
-                _parent.children.Remove(this);
-                _parent.children.Insert(0, this);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return _parent == null ? 0 : _parent.children.IndexOf(this);
-        }
-
         public Transform Find(string childName)
         {
             return children.FirstOrDefault(c => c.name == childName);
@@ -452,7 +407,6 @@ namespace UnityEngine
         public Vector2 sizeDelta;
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {

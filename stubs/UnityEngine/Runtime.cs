@@ -17,9 +17,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public enum SystemLanguage
@@ -404,8 +402,7 @@ namespace UnityEngine
                 for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
                 {
                     fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false)
-                            && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
+                        .Where(Engine.IsSerialized));
                 }
                 return fields;
             }
