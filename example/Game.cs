@@ -33,10 +33,12 @@ namespace Example
                     return Show();
                 case "tap":
                     return Tap(string.Join(" ", words.Skip(1)));
+                case "pick":
+                    return Pick(string.Join(" ", words.Skip(1).Take(words.Length - 2)), words[words.Length - 1]);
                 case "drag":
                     return Drag(int.Parse(words[1]), int.Parse(words[2]), int.Parse(words[3]));
                 default:
-                    return "commands: tap NAME | drag N ROW COL | wait SECONDS | show\n";
+                    return "commands: tap NAME | pick NAME K | drag N ROW COL | wait SECONDS | show\n";
             }
         }
 
@@ -59,6 +61,19 @@ namespace Example
                 return "no active object named " + name + "\n";
             }
             Host.Tap(target);
+            Host.Frame();
+            return string.Empty;
+        }
+
+        /// <summary>Chooses the K-th option (from 1) of the active dropdown of that name, as a finger would.</summary>
+        private static string Pick(string name, string option)
+        {
+            GameObject target = Host.ActiveObjects.FirstOrDefault(g => g.name == name && g.GetComponent<Dropdown>() != null);
+            if (target == null || !int.TryParse(option, out int k))
+            {
+                return "no active dropdown named " + name + "\n";
+            }
+            target.GetComponent<Dropdown>().value = k - 1;
             Host.Frame();
             return string.Empty;
         }
@@ -122,6 +137,11 @@ namespace Example
                 if (toggle != null)
                 {
                     text.Append(toggle.isOn ? " [on]" : " [off]");
+                }
+                Dropdown dropdown = go.GetComponent<Dropdown>();
+                if (dropdown != null)
+                {
+                    text.Append(" [").Append(string.Join(" | ", dropdown.options.Select((o, i) => (i + 1) + " " + o.text + (i == dropdown.value ? "*" : string.Empty)))).Append(']');
                 }
                 text.Append(BlockData(go));
                 text.AppendLine();

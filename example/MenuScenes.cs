@@ -34,10 +34,11 @@ namespace Example
             GameObject shop = Prefabs.Shop();
             messageOkWindow noConnection = Prefabs.MessageOk("internetNotFound").GetComponent<messageOkWindow>();
             GameObject share = Prefabs.ShareWindow();
+            GameObject unlock = Prefabs.UnlockPrompt(shop, noConnection.gameObject);
             foreach (viewLvlBtn level in new[] { medium, hard })
             {
                 Set(level, "shareWind", share);
-                Set(level, "purchaseWind", shop);
+                Set(level, "purchaseWind", unlock);
                 Set(level, "parentWindow", windows);
                 Set(level, "diffmenu", menu);
                 Set(level, "blockPanel", blockPanel);
@@ -127,7 +128,8 @@ namespace Example
 
         /// <summary>
         /// The settings window (systemController): close, sound, shop, restore (hidden), share,
-        /// and rate behind the sum puzzle.
+        /// rate behind the sum puzzle, a button for each language (SetLanguage) and the language
+        /// dropdown (SetLanguageDropdown).
         /// </summary>
         private static GameObject SettingsWindow(GameObject shop, messageOkWindow noConnection)
         {
@@ -143,6 +145,15 @@ namespace Example
             calcOpen openCalculator = Add<calcOpen>(rate);
             openCalculator.Prefab = Calculator();
             openCalculator.nameParent = "windows";
+            foreach (string language in I2.Loc.LocalizationManager.GetAllLanguages())
+            {
+                I2.Loc.SetLanguage setLanguage = Add<I2.Loc.SetLanguage>(Make(language, go));
+                setLanguage._Language = language;
+                Add<Button>(setLanguage.gameObject).onClick.AddPersistentListener(setLanguage, "ApplyLanguage");
+            }
+            GameObject languages = Make("language", go);
+            Add<Dropdown>(languages);
+            Add<I2.Loc.SetLanguageDropdown>(languages);
 
             Set(settings, "purchaseWindPrefab", shop);
             Set(settings, "destroyWindow", go);

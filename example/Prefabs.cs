@@ -78,6 +78,56 @@ namespace Example
         }
 
         /// <summary>
+        /// The rating window (rateAlarmWindow): its header, five stars (RateStar; a tap on a star
+        /// is the touch it receives: started, active, ended), "don't show again", later and close.
+        /// </summary>
+        internal static GameObject RateWindow()
+        {
+            GameObject go = Host.Prefab(new GameObject("rateWindow"));
+            rateAlarmWindow window = Scenes.Add<rateAlarmWindow>(go);
+            Scenes.Set(window, "thisWindow", go);
+            Scenes.Set(window, "headerText", Localized(go, "header", null).GetComponent<I2.Loc.Localize>());
+            window._starButtons = new List<RateStar>();
+            for (int id = 0; id < 5; id++)
+            {
+                GameObject star = Scenes.Make("star", go);
+                Scenes.Add<Animation>(star);
+                RateStar rate = Scenes.Add<RateStar>(star);
+                rate._id = id;
+                rate._image = Scenes.Add<Image>(Scenes.Make("lit", star, false));
+                Scenes.Set(rate, "_rateController", window);
+                Button button = Scenes.Add<Button>(star);
+                foreach (string touch in new[] { "touchStarted", "touchActive", "touchEnded" })
+                {
+                    button.onClick.AddPersistentListener(rate, touch);
+                }
+                window._starButtons.Add(rate);
+            }
+            Toggle dontShow = Scenes.Add<Toggle>(Scenes.Make("dontShowAgain", go));
+            Scenes.Set(window, "notShowAgain", dontShow);
+            Scenes.Set(window, "dontShowText", Localized(dontShow.gameObject, "label", null).GetComponent<I2.Loc.Localize>());
+            Press(go, "later", window, "clickLater", "rateLater");
+            Press(go, "close", window, "close", "close");
+            return go;
+        }
+
+        /// <summary>
+        /// The prompt a locked difficulty opens (UnlockMessageWnd): its message, shop (the shop, or
+        /// the no-connection message) and close.
+        /// </summary>
+        internal static GameObject UnlockPrompt(GameObject shop, GameObject noConnection)
+        {
+            GameObject go = Host.Prefab(new GameObject("unlockWindow"));
+            UnlockMessageWnd prompt = Scenes.Add<UnlockMessageWnd>(go);
+            Localized(go, "text", "unlockLevel");
+            Scenes.Set(prompt, "purchaseWind", shop);
+            Scenes.Set(prompt, "internetNotFoundPref", noConnection);
+            Scenes.Set(prompt, "purchaseBtn", Press(go, "shop", prompt, null, "shopTitle"));
+            Scenes.Set(prompt, "closeBtn", Press(go, "close", prompt, null, "close"));
+            return go;
+        }
+
+        /// <summary>
         /// The scene loader under parent, in the scene: ScenesLoader, its Animator (off until a
         /// load starts) and a full-screen Image that lets touches through until then.
         /// </summary>
@@ -99,13 +149,16 @@ namespace Example
         }
 
         /// <summary>
-        /// A button under parent wired to target's public method as the inspector would; with a
-        /// term, it has a label showing it.
+        /// A button under parent wired to target's public method as the inspector would (none when
+        /// the script wires it itself); with a term, it has a label showing it.
         /// </summary>
         internal static Button Press(GameObject parent, string name, Object target, string method, string term = null)
         {
             Button button = Scenes.Add<Button>(Scenes.Make(name, parent));
-            button.onClick.AddPersistentListener(target, method);
+            if (method != null)
+            {
+                button.onClick.AddPersistentListener(target, method);
+            }
             if (term != null)
             {
                 Localized(button.gameObject, "label", term);

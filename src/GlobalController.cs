@@ -116,6 +116,7 @@ public class GlobalController : MonoBehaviour {
 
     public void RestorePurchase()
     {
+        PurchaseHandler.current.RestorePurchases();
     }
 
     public void CheckPurchase(string purchaseName)
@@ -205,6 +206,11 @@ public class GlobalController : MonoBehaviour {
     }
 
 	public void RateGame(){
+#if UNITY_IOS
+        Application.OpenURL(iOSGameLink);
+#else
+        Application.OpenURL(androidGameLink);
+#endif
     }
 
     public void showOurInterstitial()

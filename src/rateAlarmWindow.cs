@@ -44,8 +44,10 @@ using I2.Loc;
         // Rating also opts the player out, so the prompt does not come back.
         rateAlarmController.instance().setNotShowAgain();
         rateAlarmController.instance().RateGame();
-        // Called without a null check, so onRate must be assigned before the window appears.
-        rateAlarmController.instance().onRate();
+        if (rateAlarmController.instance().onRate != null)
+        {
+            rateAlarmController.instance().onRate();
+        }
         Destroy(thisWindow);
         
     }

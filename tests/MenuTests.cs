@@ -47,11 +47,11 @@ namespace Tests
             Assert.Null(Find("settingsWindow(Clone)"));
 
             PlayerPrefs.DeleteKey("medium");
+            Host.PinnedReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Play.Do("tap easy", "wait 0.5", "tap back", "wait 0.5", "tap shop");
-            Text message = Find("message(Clone)").GetComponentInChildren<Text>();
-            Assert.Equal(localizationController.instance().GetText("internetNotFound")._text, message.text);
-            Play.Do("tap ok");
-            Assert.Null(Find("message(Clone)"));
+            Assert.NotNull(Find("shopWindow(Clone)"));
+            Play.Do("tap close");
+            Assert.Null(Find("shopWindow(Clone)"));
         }
 
         [Fact]
@@ -64,7 +64,7 @@ namespace Tests
             Assert.NotNull(Find("blockPanel"));
             Play.Do("tap medium");
             Assert.Equal("difficultyMenu", Scene);
-            Assert.NotNull(Find("shopWindow(Clone)"));
+            Assert.NotNull(Find("unlockWindow(Clone)"));
 
             Play.Do("tap close", "wait 1.5");
             Assert.Null(Find("blockPanel"));

@@ -1,8 +1,12 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store that knows the products it was given,
-// has no prices and declines every purchase.
+// prices them from its own listing (StoreListing.json beside the program) and declines every
+// purchase.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
 
 namespace UnityEngine.Purchasing
 {
@@ -102,11 +106,12 @@ namespace UnityEngine.Purchasing
         }
     }
 
+    /// <summary>A product's price as the store's listing gives it; 0 and no text when unlisted.</summary>
     public class ProductMetadata
     {
-        // The store reports no prices.
-        public decimal localizedPrice { get { return 0m; } }
-        public string localizedPriceString { get { return string.Empty; } }
+        [JsonProperty("id")] internal string id;
+        [JsonProperty("price")] public decimal localizedPrice { get; private set; }
+        [JsonProperty("priceText")] public string localizedPriceString { get; private set; } = string.Empty;
     }
 
     public class Product
@@ -115,10 +120,10 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get { return true; } }
 
-        internal Product(ProductDefinition definition)
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
             this.definition = definition;
-            metadata = new ProductMetadata();
+            this.metadata = metadata ?? new ProductMetadata();
         }
     }
 
@@ -126,10 +131,10 @@ namespace UnityEngine.Purchasing
     {
         private readonly List<Product> products = new List<Product>();
 
-        internal ProductCollection(IEnumerable<ProductDefinition> definitions)
+        internal ProductCollection(IEnumerable<ProductDefinition> definitions, List<ProductMetadata> listing)
         {
             foreach (ProductDefinition definition in definitions)
-                products.Add(new Product(definition));
+                products.Add(new Product(definition, listing.FirstOrDefault(entry => entry.id == definition.id)));
         }
 
         /// <summary>
@@ -180,12 +185,14 @@ namespace UnityEngine.Purchasing
         private static bool approvePurchases;
 
         /// <summary>
-        /// Hands the listener a controller for the builder's products at once.
+        /// Hands the listener a controller for the builder's products at once, priced from the
+        /// listing file.
         /// </summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             Debug.Log("UnityPurchasing.Initialize: " + builder.products.Count + " products");
-            listener.OnInitialized(new StoreController(listener, builder.products), new ExtensionProvider());
+            string listing = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "StoreListing.json"));
+            listener.OnInitialized(new StoreController(listener, builder.products, JsonConvert.DeserializeObject<List<ProductMetadata>>(listing)), new ExtensionProvider());
         }
 
         /// <summary>
@@ -203,10 +210,10 @@ namespace UnityEngine.Purchasing
 
             public ProductCollection products { get; private set; }
 
-            public StoreController(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
+            public StoreController(IStoreListener listener, IEnumerable<ProductDefinition> definitions, List<ProductMetadata> listing)
             {
                 this.listener = listener;
-                products = new ProductCollection(definitions);
+                products = new ProductCollection(definitions, listing);
             }
 
             public void InitiatePurchase(Product product)

@@ -672,6 +672,7 @@ namespace UnityEngine
         {
             Engine.Reset();
             requestedScenes.Clear();
+            PinnedReachability = null;
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Text;
 using Newtonsoft.Json;
@@ -49,7 +50,11 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static string identifier => "com.example.housebuilder";
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+        /// <summary>
+        /// The local network when the machine has a network interface up, unless the host pinned it.
+        /// </summary>
+        public static NetworkReachability internetReachability => Host.PinnedReachability
+            ?? (NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
 
         public static SystemLanguage systemLanguage
         {
@@ -85,6 +90,12 @@ namespace UnityEngine
         {
             logMessageReceived?.Invoke(condition, stackTrace, type);
         }
+    }
+
+    public static partial class Host
+    {
+        /// <summary>Host (tests only): fixes Application.internetReachability; null follows the machine.</summary>
+        public static NetworkReachability? PinnedReachability { get; set; }
     }
 
     public static class Screen
