@@ -18,6 +18,9 @@ namespace Tests
         public static void Boot(bool clearSaves = true)
         {
             Host.Reset();
+            // A new start of the program has no store yet: the store of an earlier boot would
+            // answer that boot's destroyed PurchaseHandler.
+            typeof(PurchaseHandler).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             if (clearSaves)
             {
                 PlayerPrefs.DeleteAll();
