@@ -44,7 +44,8 @@ namespace Example
 
         /// <summary>
         /// NAME may end in a number K (from 1) to press the K-th active object of that name; a
-        /// copy made by Instantiate answers to its prefab's name too.
+        /// copy made by Instantiate answers to its prefab's name too. Else the K-th button of the
+        /// last GUI pass with that text is pressed on the next pass ("" for one without text).
         /// </summary>
         private static string Tap(string name)
         {
@@ -56,11 +57,14 @@ namespace Example
                 name = string.Join(" ", words.Take(words.Length - 1));
             }
             GameObject target = Host.ActiveObjects.Where(g => g.name == name || g.name == name + "(Clone)").Skip(index - 1).FirstOrDefault();
-            if (target == null)
+            if (target != null)
             {
-                return "no active object named " + name + "\n";
+                Host.Tap(target);
             }
-            Host.Tap(target);
+            else if (!Host.PressGUI(name.Trim('"'), index))
+            {
+                return "no active object or GUI button named " + name + "\n";
+            }
             Host.Frame();
             return string.Empty;
         }
@@ -126,7 +130,8 @@ namespace Example
                 Image image = go.GetComponent<Image>();
                 if (image != null && (image.overrideSprite ?? image.sprite) != null)
                 {
-                    text.Append(" <").Append((image.overrideSprite ?? image.sprite).name).Append('>');
+                    Sprite shown = image.overrideSprite ?? image.sprite;
+                    text.Append(" <").Append(shown.name.Length > 0 ? shown.name : shown.rect.width + "x" + shown.rect.height).Append('>');
                 }
                 Button button = go.GetComponent<Button>();
                 if (button != null)
@@ -145,6 +150,10 @@ namespace Example
                 }
                 text.Append(BlockData(go));
                 text.AppendLine();
+            }
+            foreach (string item in Host.GUIRecord)
+            {
+                text.AppendLine("gui: " + item);
             }
             return text.ToString();
         }

@@ -195,14 +195,48 @@ public class GlobalController : MonoBehaviour {
 
     public void ShowInterstitial()
     {
+        if (PlayerPrefs.HasKey(_NoAdName))
+        {
+            return;
+        }
+        int delay = chengeDelayTime();
+        if (delay == -1 || Time.realtimeSinceStartup - lastShow < delay)
+        {
+            return;
+        }
+        lastShow = Time.realtimeSinceStartup;
+        _isAdActive = true;
+        if (kickstarterController.ourInterstitial != null)
+        {
+            showOurInterstitial();
+        }
+        else if (!unityAds.ShowDefaultAd())
+        {
+            AdMob.ShowInterstitial();
+        }
     }
 
     public void HideBanner()
     {
+        hideOurBanner();
+        AdMob.HideBanner();
     }	
 
     public void ShowBanner()
     {
+        if (PlayerPrefs.HasKey(_NoAdName))
+        {
+            return;
+        }
+        _isAdActive = true;
+        if (kickstarterController.ourBanner != null)
+        {
+            showOurBanner();
+        }
+        else
+        {
+            AdMob.ShowBanner();
+        }
     }
 
 	public void RateGame(){
@@ -215,6 +249,8 @@ public class GlobalController : MonoBehaviour {
 
     public void showOurInterstitial()
     {
+        Instantiate(interstitialOurPref, GetComponentInChildren<Canvas>().transform)
+            .ini(kickstarterController.ourInterstitial, kickstarterController.ourinterstitialUrl);
     }
 
     public bool checkValidPurchase()
@@ -232,8 +268,10 @@ public class GlobalController : MonoBehaviour {
 
     private void hideOurBanner()
     {
+        GameObject.FindGameObjectWithTag("banner").GetComponent<bannerController>().show(false);
     }
 
     public void showOurBanner(){
+        GameObject.FindGameObjectWithTag("banner").GetComponent<bannerController>().ini(kickstarterController.ourBanner, kickstarterController.ourBanerUrl);
     }
 }

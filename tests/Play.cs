@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -81,6 +82,17 @@ namespace Tests
             {
                 Do("drag " + OpenTabOf(block.key, block.facing) + " " + block.row + " " + block.col);
             }
+        }
+
+        /// <summary>The messages Debug.Log* gives while the commands run.</summary>
+        public static List<string> Logged(params string[] commands)
+        {
+            var log = new List<string>();
+            Application.LogCallback add = (message, stackTrace, type) => log.Add(message);
+            Application.logMessageReceived += add;
+            Do(commands);
+            Application.logMessageReceived -= add;
+            return log;
         }
 
         public static object Call(object target, string method, params object[] args)

@@ -97,6 +97,7 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded()
         {
+            Debug.Log("InterstitialAd.IsLoaded: no ad is loaded");
             return false;
         }
 

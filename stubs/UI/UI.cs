@@ -333,13 +333,6 @@ namespace UnityEngine.UI
         public int constraintCount;
     }
 
-    public class Canvas : MonoBehaviour
-    {
-        public static void ForceUpdateCanvases()
-        {
-        }
-    }
-
     public class CanvasScaler : MonoBehaviour
     {
         public Vector2 referenceResolution = new Vector2(1920, 1080);
@@ -348,6 +341,13 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
+    public class Canvas : MonoBehaviour
+    {
+        public static void ForceUpdateCanvases()
+        {
+        }
+    }
+
     public static partial class Host
     {
         /// <summary>

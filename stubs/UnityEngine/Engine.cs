@@ -257,6 +257,7 @@ namespace UnityEngine
             SendToRunning("Update", started: true);
             RunCoroutines(false);
             Animated.TickAll(deltaTime);
+            GUI.NewPass();
             SendToRunning("OnGUI", started: true);
             RunCoroutines(true);
             EndOfFrame();
@@ -628,9 +629,13 @@ namespace UnityEngine
         /// <summary>Host: the scene names loaded with LoadSceneAsync, in order.</summary>
         public static IReadOnlyList<string> RequestedScenes => requestedScenes;
 
-        /// <summary>Host: loads a scene at once, as the player does with the first scene.</summary>
+        /// <summary>
+        /// Host: loads a scene at once, as the player does with the first scene; from then on an
+        /// unhandled exception that ends the program leaves a crash report.
+        /// </summary>
         public static void LoadFirstScene(string name)
         {
+            CrashReport.Watch();
             Engine.RequestLoad(name);
             Engine.EndOfFrame();
         }
