@@ -13,35 +13,23 @@ namespace Tests
     /// <summary>Settings, shop, rating prompt, languages, sharing and message windows.</summary>
     public class SettingsTests : IDisposable
     {
-        private readonly List<string> log = new List<string>();
-
-        public SettingsTests()
-        {
-            Application.logMessageReceived += Record;
-        }
-
         public void Dispose()
         {
-            Application.logMessageReceived -= Record;
             UnityPurchasing.ApprovePurchasesForTest(false);
             I2.Loc.LocalizationManager.CurrentLanguage = "English";
         }
 
-        private void Record(string condition, string stackTrace, LogType type)
-        {
-            log.Add(condition);
-        }
-
-        private List<string> OpenedUrls => log.Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9)).ToList();
+        /// <summary>The addresses Application.OpenURL was given in the log.</summary>
+        private static IEnumerable<string> Urls(List<string> log) => log.Where(l => l.StartsWith("OpenURL: ")).Select(l => l.Substring(9));
 
         private static string SpriteOf(string name) => Play.Active(name).GetComponent<Image>().sprite.name;
 
-        /// <summary>Answers the sum puzzle: its right sum, or 0, which is never right.</summary>
-        private static void Answer(bool right)
+        /// <summary>Answers the sum puzzle: its right sum, or 0, which is never right; gives the log.</summary>
+        private static List<string> Answer(bool right)
         {
             int[] terms = Regex.Matches(Play.TextOf("calculat", "sum"), @"\d+").Select(m => int.Parse(m.Value)).ToArray();
             string answer = right ? (terms[0] + terms[1]).ToString() : "0";
-            Play.Do(answer.Select(digit => "tap " + digit).Append("tap check").ToArray());
+            return Play.Logged(answer.Select(digit => "tap " + digit).Append("tap check").ToArray());
         }
 
         [Fact]
@@ -56,14 +44,14 @@ namespace Tests
             Assert.Equal("soundOn", SpriteOf("sound"));
 
             Play.Do("tap rate", "wait 0.5");
-            Answer(right: false);
+            List<string> wrong = Answer(right: false);
             Assert.NotNull(Play.Active("calculat"));
             Assert.Equal(string.Empty, Play.TextOf("calculat", "answer"));
-            Assert.Empty(OpenedUrls);
-            Answer(right: true);
+            Assert.Empty(Urls(wrong));
+            List<string> right = Answer(right: true);
             Play.Do("wait 0.1");
             Assert.Null(Play.Active("calculat"));
-            Assert.Equal(new[] { GlobalController.current.androidGameLink }, OpenedUrls);
+            Assert.Equal(new[] { GlobalController.current.androidGameLink }, Urls(right));
         }
 
         /// <summary>Starts with a network, medium not owned, and opens the shop from the settings.</summary>
@@ -157,9 +145,9 @@ namespace Tests
         {
             WinFirstDayAndTapNext(daysSinceFirstStart: 2);
             Assert.Equal("Do you like the game?", Play.TextOf("rateWindow", "header"));
-            Play.Do("tap star 5", "wait 0.5");
+            List<string> log = Play.Logged("tap star 5", "wait 0.5");
             Assert.Null(Play.Active("rateWindow"));
-            Assert.Contains(OpenedUrls, url => url.Contains("Constructor"));
+            Assert.Contains(Urls(log), url => url.Contains("Constructor"));
             Assert.Equal(new levelsBd.lvlKey("ez", "day", 2), Play.Controller.choiceLvl);
             Assert.False(rateAlarmController.instance().ShowIfCan(Play.Active("windows").transform));
         }
@@ -168,9 +156,9 @@ namespace Tests
         public void FewerThanFourStarsOnlyCloseAndThePromptWaitsForADayTriesAndNoRefusal()
         {
             WinFirstDayAndTapNext(daysSinceFirstStart: 2);
-            Play.Do("tap star 3", "wait 0.5");
+            List<string> log = Play.Logged("tap star 3", "wait 0.5");
             Assert.Null(Play.Active("rateWindow"));
-            Assert.Empty(OpenedUrls);
+            Assert.Empty(Urls(log));
             Assert.False(PlayerPrefs.HasKey("dontShowAgain"));
             Assert.Equal(new levelsBd.lvlKey("ez", "day", 2), Play.Controller.choiceLvl);
 
@@ -205,7 +193,7 @@ namespace Tests
             Play.Boot();
             string image = Path.Combine(Application.persistentDataPath, "ico.png");
             File.Delete(image);
-            Play.Do("tap settings", "tap share");
+            List<string> log = Play.Logged("tap settings", "tap share");
             Assert.True(File.Exists(image));
             string text = I2.Loc.ScriptLocalization.Get("shareWinLvl") + "\n" + GlobalController.current.androidGameLink;
             Assert.Contains(log, l => l.EndsWith("putExtra(null, " + text + ")"));
