@@ -369,6 +369,7 @@ public class GameSceneController : MonoBehaviour
             {
                 visitor.NextHousePicture();
                 visitor.setHappyView();
+                rayCastPane.raycastTarget = false;
                 showtapNextBuild();
             }
             particleStar.SetActive(false);

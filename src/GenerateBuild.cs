@@ -110,7 +110,7 @@ public class GenerateBuild
     void delEmptyTypeInList(Dictionary<string, allItemsAndAnimals.items[]> useBlockGroupType, List<string> withoutEmpty)
     {
         withoutEmpty.RemoveAll(x => !useBlockGroupType.ContainsKey(x));
-        for (int i = 0; i < withoutEmpty.Count; i++)
+        for (int i = withoutEmpty.Count - 1; i >= 0; i--)
         {
             if (!useBlockGroupType.ContainsKey(withoutEmpty[i]))
             {
@@ -456,7 +456,7 @@ public class GenerateBuild
                 {
                     if (cuntWidth != cellCountRoof)
                     {
-                        if (useBlockGroupType["roof"].Length!=0)
+                        if (useBlockGroupType["roof"].Length!=0 && normalWidthRoof.Count != 0)
                         {
                             int indexOfMax = 0;
                             for (int i = 0; i < normalWidthRoof.Count; i++)

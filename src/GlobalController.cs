@@ -69,7 +69,7 @@ public class GlobalController : MonoBehaviour {
             return -1;
         }
 
-        if (newTime < new TimeSpan(delayOneDay * TimeSpan.TicksPerSecond))
+        if (newTime < new TimeSpan(delayOneDay * TimeSpan.TicksPerMinute))
         {
             return delayBetweenInterstitialAd*2;
         }

@@ -13,7 +13,7 @@ public class MoreGames : MonoBehaviour
 
     IEnumerator Start()
     {
-        while (true)
+        while (gamesImagePool.Length > 0)
         {
             for (int image = 0; image < gamesImagePool.Length; image++)
             {

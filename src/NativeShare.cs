@@ -51,7 +51,6 @@ public class NativeShare : MonoBehaviour
         intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), shareText + "\n" + url);
         intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_SUBJECT"), subject);
         intentObject.Call<AndroidJavaObject> ("setType", "image/*");
-        currentActivity.Call ("startActivity", intentObject);
         AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, subject);
         currentActivity.Call ("startActivity", jChooser);
 

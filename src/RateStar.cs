@@ -28,9 +28,12 @@ public class RateStar : MonoBehaviour {
         
         // Stars 0 through _id light up. _id indexes _starButtons, so it must be smaller than that
         // list's count.
+        if (_rateController._isEnabled)
+        {
         for(int i=0;i<=this._id;i++)
         {
             _rateController._starButtons[i].GetComponent<RateStar>()._image.gameObject.SetActive(true);
+        }
         }
     }
 

@@ -16,7 +16,10 @@ public class Window : MonoBehaviour
     
     public static Action<int> OnChangeWindows;
 
+    private bool _counted;
+
     protected virtual void Start(){
+      _counted = true;
       _count++;
       if(_count == 1 && OnChangeWindows != null){
         OnChangeWindows(1);
@@ -24,8 +27,8 @@ public class Window : MonoBehaviour
     }
 
     protected virtual void OnDestroy(){
-      // Keeps the count from going negative if a window is destroyed before its Start ran.
-      if(_count>0){
+      // A window destroyed before its Start ran was never counted.
+      if(_counted){
         _count--;
         if(_count == 0 && OnChangeWindows != null){
         OnChangeWindows(0);

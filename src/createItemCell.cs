@@ -80,10 +80,9 @@ public class createItemCell : MonoBehaviour,IBeginDragHandler, IEndDragHandler, 
 
         if (!GameSceneController._instance.getCanDragItem())
             return;
-        isDrag = true;
-
         if (parent == null || prefabItemCell == null)
             return;
+        isDrag = true;
 
         if (targetItem != null)
             Destroy(targetItem);
@@ -174,7 +173,7 @@ public class createItemCell : MonoBehaviour,IBeginDragHandler, IEndDragHandler, 
             childItem.transform.position = posItem;
             Debug.LogError("position 1endLocal:" + targetItem.transform.position);
             StartCoroutine(Move(childItem.gameObject, parentItem.transform.position, speedMoveBack, () => {
-                Destroy(targetItem); }
+                Destroy(childItem.gameObject); }
                 ));
         }
     }

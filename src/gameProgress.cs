@@ -252,8 +252,9 @@ public class gameProgress
             if (winLvl)
             {
                 progress[indexElement].complete = true;
-                progress[indexElement].numberOfAttempts = findInProgress.coundPlay;
+                progress[indexElement].numberOfAttempts = progress[indexElement].coundPlay;
             }
+            findInProgress = progress[indexElement];
         }
 
         OnCanngeProgress(findInProgress);

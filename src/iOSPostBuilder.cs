@@ -15,7 +15,7 @@ public class iOSPostBuilder
             Directory.CreateDirectory(dstPath);
 
         foreach (var file in Directory.GetFiles(srcPath))
-            File.Copy(file, Path.Combine(dstPath, Path.GetFileName(file)));
+            File.Copy(file, Path.Combine(dstPath, Path.GetFileName(file)), true);
 
         foreach (var dir in Directory.GetDirectories(srcPath))
             CopyAndReplaceDirectory(dir, Path.Combine(dstPath, Path.GetFileName(dir)));
@@ -23,6 +23,6 @@ public class iOSPostBuilder
 
     internal static void CopyAndReplaceFile(string srcFile, string dstFile)
     {
-        File.Copy(srcFile, dstFile);
+        File.Copy(srcFile, dstFile, true);
     }
 }

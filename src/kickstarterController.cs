@@ -76,7 +76,10 @@ public class kickstarterController : MonoBehaviour
 		yield return www;
 
 		if (string.IsNullOrEmpty(www.text) || www.text == "no")
+		{
+			kikStarterCorout = null;
 			yield break;
+		}
 
         PlistDocument doc = new PlistDocument ();
 		doc.ReadFromString(www.text);
@@ -95,6 +98,11 @@ public class kickstarterController : MonoBehaviour
         
         dynamicBannerSprite = Sprite.Create (texture, new Rect (0f, 0f, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 		dynamicBannerURL = doc.root.values ["actionUrl"].AsString ();
+		foreach (Image image in waitList) {
+			if (image != null) {
+				image.overrideSprite = dynamicBannerSprite;
+			}
+		}
 
 		if(doc.root.values.ContainsKey("imageSmall"))
 		{

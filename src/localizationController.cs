@@ -141,9 +141,8 @@ public class localizationController
                 }
 
             }
-            // The language comes from Lang, captured from the system at construction. Anything
-            // other than Russian or German gets English.
-            switch (Lang)
+            // Anything other than Russian or German gets English.
+            switch (lang)
             {
                 case SystemLanguage.Russian: myLanguageText = myLanguage.rus; break;
                 case SystemLanguage.German: myLanguageText =  myLanguage.ger; break;

@@ -132,6 +132,9 @@ public class loseWindow : MonoBehaviour {
   public void share() {
     MusicSoundController.current.PlaySound(MusicSoundController.current.clickBtn);
     string pathImg = shareImagePath;
+#if UNITY_IOS
+    pathImg = shareImagePathIOS;
+#endif
 
     NativeShare.Share(localizeObj.instance().getLanguage("shareWinLvl"), pathImg, null, string.Empty);
 

@@ -101,7 +101,6 @@ public class rateAlarmController : MonoBehaviour
    {
        PlayerPrefs.SetInt(name_Count_Day, 1);
        PlayerPrefs.SetString(name_Date_key, System.DateTime.Now.ToShortDateString());
-       PlayerPrefs.SetInt(name_count_Try, 0);
        PlayerPrefs.SetInt(name_countInTheGame, 0);
     }
 

@@ -33,6 +33,9 @@ public class shareWind : MonoBehaviour
   public void share() {
     MusicSoundController.current.PlaySound(MusicSoundController.current.clickBtn);
     string pathImg = pathToShareImgAndroid;
+#if UNITY_IOS
+    pathImg = pathToShareImgIOS;
+#endif
 
     NativeShare.Share(localizeObj.instance().getLanguage(localizationShareKey), pathImg,null, string.Empty);
     // The window is removed right after sharing starts. delWind is expected to be this window's

@@ -38,7 +38,7 @@ public class viewLvlBtn : MonoBehaviour
     private void OnNeedUnlock(string nameDiff)
     {
         nameDiff = nameDiff.ToLower();
-        if (nameDiff == _diffName.ToString() || nameDiff == "medium")
+        if (nameDiff == _diffName.ToString())
         {
             if (Window.CountOpen == 0) { animationUnlock(); }
         }

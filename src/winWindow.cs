@@ -71,6 +71,9 @@ public class winWindow : MonoBehaviour {
 
 		string shareTextKey = "shareWinLvl";
 		string imageRefsText = shareImagePath;
+#if UNITY_IOS
+		imageRefsText = shareImagePathIOS;
+#endif
 
         NativeShare.Share(localizeObj.instance().getLanguage(shareTextKey), imageRefsText, null);
     }

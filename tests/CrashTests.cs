@@ -36,6 +36,13 @@ namespace Tests
             Assert.Equal("top", File.ReadAllText(Path.Combine(root, "to", "top.txt")));
             Assert.Equal("deep", File.ReadAllText(Path.Combine(root, "to", "inner", "deep.txt")));
             Assert.Equal("top", File.ReadAllText(Path.Combine(root, "copy.txt")));
+
+            // A repeated build replaces what the first one copied.
+            File.WriteAllText(Path.Combine(root, "from", "top.txt"), "top again");
+            Copy("CopyAndReplaceDirectory", Path.Combine(root, "from"), Path.Combine(root, "to"));
+            Copy("CopyAndReplaceFile", Path.Combine(root, "from", "top.txt"), Path.Combine(root, "copy.txt"));
+            Assert.Equal("top again", File.ReadAllText(Path.Combine(root, "to", "top.txt")));
+            Assert.Equal("top again", File.ReadAllText(Path.Combine(root, "copy.txt")));
             Directory.Delete(root, true);
         }
 

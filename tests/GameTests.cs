@@ -19,7 +19,9 @@ namespace Tests
 
             Play.BuildHouse();
             Assert.NotNull(Play.Active("stars"));
-            Play.Do("wait 3");
+            Play.Do("wait 1.7");
+            Assert.False(GameObject.Find("blocker").GetComponent<UnityEngine.UI.Image>().raycastTarget);
+            Play.Do("wait 1.3");
             Assert.Equal(1, Visitor.getHouseIndex());
             Assert.NotEmpty(Play.Hint());
             Assert.Null(Play.Active("win"));

@@ -40,6 +40,36 @@ namespace Tests
             }
         }
 
+        private static allItemsAndAnimals.items Item(string key, string type, int width)
+        {
+            return new allItemsAndAnimals.items { key = key, typeBlock = type, width = width, hight = 1, direction = "lr" };
+        }
+
+        [Fact]
+        public void EmptyTypesAnUnfittingRoofAndAHouseWithoutWallsDoNotStopGeneration()
+        {
+            Play.Boot();
+            allItemsAndAnimals.items wall = Item("wall1", "wall", 1);
+            var emptyArchAndStairs = new Dictionary<string, allItemsAndAnimals.items[]>
+            {
+                { "arch", new allItemsAndAnimals.items[0] }, { "stairs", new allItemsAndAnimals.items[0] },
+                { "wall", new[] { wall } }, { "roof", new[] { Item("roof1", "roof", 1) } },
+            };
+            GenerateBuild.elementBlock[,] layer = new GenerateBuild().generate(emptyArchAndStairs, 5, 7, 0);
+            Assert.All(Cells(layer).Where(b => b.type != "roof"), b => Assert.Equal("wall", b.type));
+
+            // Only 2-wide roof pieces over 3 columns: no width fills the top row, which stays open.
+            var wideRoof = new Dictionary<string, allItemsAndAnimals.items[]> { { "wall", new[] { wall } }, { "roof", new[] { Item("roof2", "roof", 2) } } };
+            layer = new GenerateBuild().generate(wideRoof, 3, 3, 0);
+            Assert.All(Enumerable.Range(0, 3), c => Assert.Null(layer[2, c].blockKey));
+
+            var doorsOnly = new GenerateBuild.elementBlock[1, 2];
+            doorsOnly[0, 0] = new GenerateBuild.elementBlock("door1", new levelsBd.pairNum(0, 0), "door", true);
+            doorsOnly[0, 1] = new GenerateBuild.elementBlock("door1", new levelsBd.pairNum(0, 1), "door", true);
+            new GenerateBuild().setDublicateAtOneHouse(ref doorsOnly, wideRoof, 1);
+            Assert.Equal("door1", doorsOnly[0, 1].blockKey);
+        }
+
         private static void CheckHouse(allItemsAndAnimals catalogue, GenerateBuild.elementBlock[,] layer, int duplicates, string day)
         {
             int rows = layer.GetLength(0), cols = layer.GetLength(1), top = rows - 1;

@@ -73,6 +73,12 @@ namespace Tests
             Assert.Equal(I2.Loc.ScriptLocalization.Get("shareLvl2Sett"), offer.text);
             Play.Do("tap close", "tap medium");
             Assert.Equal("gameMenu", Scene);
+
+            // Medium's unlock plays on the medium button alone, not on hard's too.
+            Play.Do("tap back", "wait 0.5");
+            Play.Controller.gameProgress.addNeedAnimDiff("medium");
+            Play.Do("wait 2");
+            Assert.Equal(1, Host.ActiveObjects.Count(g => g.name == "shareWindow(Clone)"));
         }
 
         [Fact]

@@ -16,7 +16,11 @@ namespace Tests
             gameProgress progress = Play.Controller.gameProgress;
             progress.addLvlToProgress(Day1, true);
             progress.addLvlToProgress(Day2, false);
+            gameProgress.progresStruct told = default;
+            progress.AddOnChangeProgress(p => told = p);
             progress.addLvlToProgress(Day2, true);
+            Assert.True(told.complete);
+            Assert.Equal((2, 2), (told.coundPlay, told.numberOfAttempts));
 
             Play.Boot(clearSaves: false);
             GameController game = Play.Controller;

@@ -158,6 +158,7 @@ namespace Tests
             WinFirstDayAndTapNext(daysSinceFirstStart: 2);
             List<string> log = Play.Logged("tap star 3", "wait 0.5");
             Assert.Null(Play.Active("rateWindow"));
+            Assert.Equal(1, PlayerPrefs.GetInt("countTry"));
             Assert.Empty(Urls(log));
             Assert.False(PlayerPrefs.HasKey("dontShowAgain"));
             Assert.Equal(new levelsBd.lvlKey("ez", "day", 2), Play.Controller.choiceLvl);
@@ -197,7 +198,7 @@ namespace Tests
             Assert.True(File.Exists(image));
             string text = I2.Loc.ScriptLocalization.Get("shareWinLvl") + "\n" + GlobalController.current.androidGameLink;
             Assert.Contains(log, l => l.EndsWith("putExtra(null, " + text + ")"));
-            Assert.Contains(log, l => l.EndsWith("Call startActivity(android.content.Intent.createChooser(android.content.Intent, ))"));
+            Assert.EndsWith("Call startActivity(android.content.Intent.createChooser(android.content.Intent, ))", log.Single(l => l.Contains("Call startActivity(")));
         }
 
         [Fact]
