@@ -74,15 +74,15 @@ public class AdMob : MonoBehaviour
 
     public static bool ShowInterstitial()
     {
-        bool flag = false;
+        bool isShown = false;
         if (_interstitial.IsLoaded())
         {
             _interstitial.Show();
-            flag = true;
+            isShown = true;
         }
         RequestInterstitial();        
         
-        return flag;
+        return isShown;
     }   
     
     public static bool ShowBanner()

@@ -123,10 +123,10 @@ public class FillItemsScroll : MonoBehaviour
                 item.GetComponent<cellInfo>().setDirection(generateBlocks[i].left);
                 item.GetComponent<createItemCell>().setImage(generateBlocks[i].blockKey);
                 item.GetComponent<createItemCell>().setParentChild(parentForNewItem);
-                var klk = GameController.instance().allItemAndAnimals.getItemByKey(generateBlocks[i].blockKey);
+                var blockItem = GameController.instance().allItemAndAnimals.getItemByKey(generateBlocks[i].blockKey);
                 // An x scale of -1 mirrors the image for blocks that do not face left.
                 item.GetComponent<createItemCell>().setDirectionImage(new Vector2(!generateBlocks[i].left ? -1 : 1, 1));
-                item.GetComponent<cellInfo>().setSize(klk.hight, klk.width);
+                item.GetComponent<cellInfo>().setSize(blockItem.hight, blockItem.width);
                 RectTransform rectTransform = item.GetComponent<RectTransform>();
                 item.GetComponent<createItemCell>().setSizeImage();
                 if (isNeedChangeStackUI())

@@ -149,13 +149,13 @@ public class GenerateBuild
 
 
         // Counts wall items per blockKey. A house without walls has nothing to repeat.
-        var q = from a in elementBlocks where a.type == "wall" group a by a.blockKey into g select new KeyValuePair<string, int>(g.Key, g.Count());
-        var u = q.OrderByDescending(x => x.Value).ToArray();
-        if (u.Length == 0)
+        var wallCounts = from a in elementBlocks where a.type == "wall" group a by a.blockKey into g select new KeyValuePair<string, int>(g.Key, g.Count());
+        var sortedWallCounts = wallCounts.OrderByDescending(x => x.Value).ToArray();
+        if (sortedWallCounts.Length == 0)
         {
             return;
         }
-        var res = u.First();
+        var res = sortedWallCounts.First();
         var maxTypeElement = elementBlocks.First(y => y.blockKey == res.Key);
         Debug.LogError("res:"+res.Key+" "+res.Value+ " cound doplicate:"+ coundDublicate + "maxTypeElement:"+ maxTypeElement);
         if (res.Value < coundDublicate)
@@ -494,19 +494,19 @@ public class GenerateBuild
             for (int i = 0; i < normalWidthRoof.Count; i++)
             {
                 allItemsAndAnimals.items[] temp = roofItems.Where(x => x.width == normalWidthRoof[i]).ToArray();
-                var thirdTypeBlock = temp[rand.Next(0,temp.Length)];
-                for (int k = 0; k < thirdTypeBlock.width; k++)
+                var roofItem = temp[rand.Next(0,temp.Length)];
+                for (int k = 0; k < roofItem.width; k++)
                 {
                     layer[layer.GetLength(0) - 1, xInsert + k] = new GenerateBuild.elementBlock
                         (
-                        thirdTypeBlock.key,
+                        roofItem.key,
                         new levelsBd.pairNum(layer.GetLength(0) - 1, xInsert),
-                        thirdTypeBlock.typeBlock,
+                        roofItem.typeBlock,
                         true
                         );
                 }
 
-                xInsert += thirdTypeBlock.width;
+                xInsert += roofItem.width;
             }
         }
         else

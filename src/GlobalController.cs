@@ -185,9 +185,9 @@ public class GlobalController : MonoBehaviour {
 
     void SetApplicationQuality()
     {
-        var S = (Screen.width > Screen.height) ? Screen.height : Screen.width;
+        var minSide = (Screen.width > Screen.height) ? Screen.height : Screen.width;
         
-        if (S <= 800)
+        if (minSide <= 800)
             QualitySettings.SetQualityLevel(0);
 
         Application.targetFrameRate = 60;

@@ -115,12 +115,12 @@ public class MusicSoundController : MonoBehaviour
 
         // Stops any cycle first so it cannot replace this clip when its wait ends.
         stopCicleCorout();
-        var asd = Resources.Load<AudioClip>(string.Format("{0}{1}", backgroundMusicPath, currentGameBackgroundMusic ));
-        if (asd == null)
+        var clip = Resources.Load<AudioClip>(string.Format("{0}{1}", backgroundMusicPath, currentGameBackgroundMusic ));
+        if (clip == null)
         {
             Debug.LogError("sound: " + string.Format("{0}{1}", backgroundMusicPath, currentGameBackgroundMusic) + " not found");
         }
-        currentMusicSoundController.clip = asd;
+        currentMusicSoundController.clip = clip;
         // The clip is set even while sound is off, so SoundOn can start it later.
         if (_soundMode == 1)
             currentMusicSoundController.Play();

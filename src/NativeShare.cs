@@ -45,8 +45,8 @@ public class NativeShare : MonoBehaviour
         string packageName = Application.identifier +".provider";
         AndroidJavaClass fileProviderClass = new AndroidJavaClass("android.support.v4.content.FileProvider");
         AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", filePath);
-        AndroidJavaObject fileObject2 = fileProviderClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, packageName, fileObject);
-        intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), fileObject2);
+        AndroidJavaObject fileUri = fileProviderClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, packageName, fileObject);
+        intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), fileUri);
         // The text and the link are joined by a newline.
         intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), shareText + "\n" + url);
         intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_SUBJECT"), subject);

@@ -32,7 +32,7 @@ public class carMove : MonoBehaviour
     float stepCreateNewItem;
     int indexItem = 1;
     int indexSmoke = 1;
-    Vector2 offsetSmokeX;
+    Vector2 offsetSmoke;
     bool stopAnimation = false;
 
     void Start()
@@ -113,7 +113,7 @@ public class carMove : MonoBehaviour
     {
         GameObject item = Instantiate(smokePrefab);
         item.transform.SetParent(gameContent, false);
-        item.transform.localPosition = new Vector2(car.transform.localPosition.x - offsetSmokeX.x, car.transform.localPosition.y + offsetSmokeX.y);
+        item.transform.localPosition = new Vector2(car.transform.localPosition.x - offsetSmoke.x, car.transform.localPosition.y + offsetSmoke.y);
         indexSmoke++;
     }
 

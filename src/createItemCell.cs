@@ -123,19 +123,19 @@ public class createItemCell : MonoBehaviour,IBeginDragHandler, IEndDragHandler, 
 
         int posRow = -1;
         int posCol = -1;
-        bool isTrue = false;
-        // Fills posRow, posCol and isTrue by reference. If isTrue is true after this or after the
+        bool cannotPlace = false;
+        // Fills posRow, posCol and cannotPlace by reference. If cannotPlace is true after this or after the
         // collision check, the copy flies back to the panel.
-        Vector3 endLocal = GameSceneController._instance.gridController.getPositionAlignToCell(targetItem, ref cell, ref posRow, ref posCol,ref isTrue);
+        Vector3 endLocal = GameSceneController._instance.gridController.getPositionAlignToCell(targetItem, ref cell, ref posRow, ref posCol,ref cannotPlace);
         Debug.LogError("position 1endLocal:" + targetItem.transform.position); 
         cellInfo target = GetComponent<cellInfo>();
         
-        if (!isTrue)
-           isTrue= GameSceneController._instance.gridController.isColisionMapBuld(posRow, posCol, target.getWidth(), target.getHeight());
+        if (!cannotPlace)
+           cannotPlace= GameSceneController._instance.gridController.isColisionMapBuld(posRow, posCol, target.getWidth(), target.getHeight());
             
         // The drop is accepted: the copy snaps to the cell, and targetItem is cleared so OnDisable
         // will not destroy the placed piece.
-        if (isTrue == false)
+        if (cannotPlace == false)
         {
             targetItem.transform.localPosition = endLocal;
             if (GameSceneController._instance.findGenerateBlocks(target.getNameBlock(), posRow, posCol, target.isLeft()))

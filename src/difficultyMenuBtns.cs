@@ -145,7 +145,7 @@ public class difficultyMenuBtns : MonoBehaviour
     /// <summary>
     /// Returns true and stores the difficulty only when it exists and enough hearts are collected.
     /// </summary>
-    private bool ChooseСomplexity(string key)
+    private bool ChooseComplexity(string key)
     {
         bool retVal = false;
 
@@ -178,7 +178,7 @@ public class difficultyMenuBtns : MonoBehaviour
 
         // The scene loads only if the difficulty was accepted; otherwise the click only plays a
         // sound.
-        if (ChooseСomplexity("ez"))
+        if (ChooseComplexity("ez"))
         {
             ScenesLoader.LoadScene("gameMenu");
         }

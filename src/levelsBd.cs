@@ -32,8 +32,8 @@ using UnityEngine;
         // to lvlnum, e.g. lvlnum 3 against 7 gives a negative value.
         difficulty diff = new difficulty();
         diff.Load();
-        int sass = diff.compare(lvl1.difficultyKey, lvl2.difficultyKey);
-        if (sass != 0) { return sass; }
+        int diffCompare = diff.compare(lvl1.difficultyKey, lvl2.difficultyKey);
+        if (diffCompare != 0) { return diffCompare; }
         return lvl1.lvlnum.CompareTo(lvl2.lvlnum);
       }
 

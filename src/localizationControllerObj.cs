@@ -10,8 +10,8 @@ public class localizationControllerObj : MonoBehaviour
         // Fills each listed Text once at start from its key.
         for (int i = 0; i < listTexts.Count; i++)
         {
-            var j = localizationController.instance().GetText(listTexts[i].key);
-            j.Set(listTexts[i]._texUI);
+            var text = localizationController.instance().GetText(listTexts[i].key);
+            text.Set(listTexts[i]._texUI);
         }
     }
     // Update is called once per frame

@@ -70,12 +70,12 @@ public class winWindow : MonoBehaviour {
         analyticController.share("win window");
 
 		string shareTextKey = "shareWinLvl";
-		string imageRefsText = shareImagePath;
+		string pathImg = shareImagePath;
 #if UNITY_IOS
-		imageRefsText = shareImagePathIOS;
+		pathImg = shareImagePathIOS;
 #endif
 
-        NativeShare.Share(localizeObj.instance().getLanguage(shareTextKey), imageRefsText, null);
+        NativeShare.Share(localizeObj.instance().getLanguage(shareTextKey), pathImg, null);
     }
 
     private void gToMenuProc() {
