@@ -40,9 +40,6 @@ public class GameController : MonoBehaviour
         {
             gameProgress.setUnlockDiff(difficulty.diffArr.FirstOrDefault().key);
         }
-        allItemsAndAnimals allItemsAndAnimals = new allItemsAndAnimals();
-        allItemsAndAnimals.load();
-        difficulty.diffStruct currentDifficulty = difficulty.diffArr[0];
         levelsBd.lvlKey lvlkey = gameProgress.getLastWinLevel(difficulty.diffArr.FirstOrDefault().key);
 
         // No won level in the first difficulty: start at the first level and record it as played

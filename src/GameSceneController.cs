@@ -250,8 +250,7 @@ public class GameSceneController : MonoBehaviour
 
                 GameObject tempCell = gridController.gridsCell[i, j];
 
-                Transform cubefacade = tempCell.transform;
-                cellInfo cellGridInfo = cubefacade.GetComponent<cellInfo>();
+                cellInfo cellGridInfo = tempCell.GetComponent<cellInfo>();
 
                 // Every cell of a multi-cell block stores the same anchor (start row, start col),
                 // not its own index.
@@ -259,13 +258,12 @@ public class GameSceneController : MonoBehaviour
                 cellGridInfo.setIndex(number.num1, number.num2);
                 cellGridInfo.setNameBlock(generateBlocks[i, j].blockKey);
                 {
-                    int minRowIndex = 0, minColIndex = 0;
-                    // getSizeGenerateZone takes (col, row) and returns (width, height), so
-                    // minRowIndex receives the width and minColIndex the height; setSize is then
-                    // called with (height, width).
-                    if (getSizeGenerateZone(cellGridInfo.getStartCol(), cellGridInfo.getStartRow(), out minRowIndex, out minColIndex))
+                    int width = 0, height = 0;
+                    // getSizeGenerateZone takes (col, row) and returns (width, height); setSize
+                    // takes (height, width).
+                    if (getSizeGenerateZone(cellGridInfo.getStartCol(), cellGridInfo.getStartRow(), out width, out height))
                     {
-                        cellGridInfo.setSize(minColIndex, minRowIndex);
+                        cellGridInfo.setSize(height, width);
                     }
                     else {
                         Debug.LogError("Error: size not found! info:"+cellGridInfo.getNameBlock());
@@ -411,7 +409,7 @@ public class GameSceneController : MonoBehaviour
         GameObject obj = Instantiate(gridController.blocksItemPrefab);
         obj.name = item.pathImg;
         obj.GetComponent<Image>().sprite = Resources.Load<Sprite>(item.pathImg);
-        float width, height;
+        float width;
         obj.GetComponent<Image>().SetNativeSize();
         obj.transform.SetParent(parent.transform, false);
         obj.transform.localPosition = cell.transform.localPosition;
@@ -433,9 +431,7 @@ public class GameSceneController : MonoBehaviour
         // it moves right by 10.
         if (width < defwidth)
         {
-            float width1 = defwidth - width;
-            
-            obj.transform.localPosition = new Vector2(obj.transform.localPosition.x + width1 / 2, obj.transform.localPosition.y);
+            obj.transform.localPosition = new Vector2(obj.transform.localPosition.x + (defwidth - width) / 2, obj.transform.localPosition.y);
         }
 
     }
@@ -460,8 +456,7 @@ public class GameSceneController : MonoBehaviour
 
 
 
-        List<string> canUseBlocks = new List<string>();
-        canUseBlocks = GameController.instance().gameProgress.getUnlockBlock(currentDifficyltKey).ToList<string>();
+        List<string> canUseBlocks = GameController.instance().gameProgress.getUnlockBlock(currentDifficyltKey).ToList<string>();
         for (int i = 0; i < skipDifficult.Length; i++)
         {
             canUseBlocks.AddRange(GameController.instance().difficulty.findByKey(skipDifficult[i]).addBlockKey);

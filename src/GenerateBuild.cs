@@ -252,7 +252,7 @@ public class GenerateBuild
                         currentMainItem = useBlockGroupType[currentType][rand.Next(0, useBlockGroupType[currentType].Length)];
                     }
                     // compare duplicateType
-                    canUsedItem = !checkDublicateTypePerDay(row, col, currentType); ;
+                    canUsedItem = !checkDublicateTypePerDay(row, col, currentType);
 
                     if (canUsedItem && currentType!=null)
                     {
@@ -310,8 +310,6 @@ public class GenerateBuild
                             oldMode = true;
                         }
 
-                        int tempCol = col;
-                        int tempRaw = row;
                         // An item reaching past the grid throws IndexOutOfRangeException inside
                         // fillCell. It is logged here, and cells already written stay filled.
                         try
@@ -326,7 +324,7 @@ public class GenerateBuild
                         }
                         catch (Exception)
                         {
-                            Debug.LogError("out of range: p:"+ tempCol + " k "+ tempRaw+ "  w:" + currentMainItem.width+ " h" + currentMainItem.hight +" colId:" +col+" rowId:"+row + " :"+ currentMainItem.key);
+                            Debug.LogError("out of range: p:"+ col + " k "+ row+ "  w:" + currentMainItem.width+ " h" + currentMainItem.hight +" colId:" +col+" rowId:"+row + " :"+ currentMainItem.key);
                         }
                         // Skips the other columns the item covers, and the loop's col++ adds the
                         // last. Width 3 at col 2 gives col 4, and the next cell is 5.
@@ -432,8 +430,7 @@ public class GenerateBuild
         {
             while (countTryInsertMax > cuntTryCreate)
             {
-                var qwe = roofItems;
-                List<int> widthList = qwe.Select(x => x.width).ToList();
+                List<int> widthList = roofItems.Select(x => x.width).ToList();
                 // Accepted widths stay in the list, so a width can repeat. A width that would
                 // overflow the run, or one banned earlier, is dropped.
                 while (widthList.Count > 0 && cuntWidth != cellCountRoof)
@@ -527,11 +524,9 @@ public class GenerateBuild
         }
             if (beforeHouse != null)
             {
-                elementBlock[] eb = null;
                 if (beforeHouse.GetLength(0) > posRow)
                 {
-                    eb = new elementBlock[beforeHouse.GetLength(1)];
-                    for (int i = 0; i < eb.Length; i++)
+                    for (int i = 0; i < beforeHouse.GetLength(1); i++)
                     {
                         elementBlock target = beforeHouse[posRow, i];
                         if (target.CellIndexNum.num1 == posRow && target.CellIndexNum.num2 == posCol && target.type == typeBlock)

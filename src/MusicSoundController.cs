@@ -139,7 +139,7 @@ public class MusicSoundController : MonoBehaviour
 
     public bool isSoundOn()
     {
-        return (_soundMode == 1 ? true : false);
+        return _soundMode == 1;
     }
     /// <summary>
     /// Turn off sounds

@@ -65,8 +65,7 @@ public class allItemsAndAnimals
 
     public items[] getItemsByLvl(string strLvlKey)
     {
-        items[] items = _items.Where(x => x.openWhenFinishLvl == strLvlKey).ToArray();
-        return items;
+        return _items.Where(x => x.openWhenFinishLvl == strLvlKey).ToArray();
     }
 
     public animals[] getAnimalsByLvl(string strLvlKey)

@@ -11,7 +11,7 @@ public class calcOpen : MonoBehaviour {
     /// </summary>
     public void OnMouseUp()
     {
-        GameObject thisObj = Instantiate(Prefab) as GameObject;
+        GameObject thisObj = Instantiate(Prefab);
         if (parent == null)
         {
             // With no parent assigned, nameParent must name an active object, or Find returns

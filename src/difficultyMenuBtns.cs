@@ -35,7 +35,7 @@ public class difficultyMenuBtns : MonoBehaviour
     {
         UnityEngine.Analytics.Analytics.CustomEvent("Settings pressed");
         MusicSoundController.current.PlaySound(MusicSoundController.current.clickLockBtn);
-        GameObject g = Instantiate(settingsWindow) as GameObject;
+        GameObject g = Instantiate(settingsWindow);
         g.transform.SetParent(parentWindow.transform, false);
     }
 
@@ -58,13 +58,12 @@ public class difficultyMenuBtns : MonoBehaviour
         if (GlobalController.current.checkValidPurchase())
         {
             
-            GameObject g = Instantiate(purchaseWind) as GameObject;
+            GameObject g = Instantiate(purchaseWind);
             g.transform.SetParent(parentWindow.transform, false);
         }
         else
         {
-            messageOkWindow okWindow;
-            okWindow = GameObject.Instantiate(internetNotFound, parentWindow.transform) as messageOkWindow;
+            GameObject.Instantiate(internetNotFound, parentWindow.transform);
         }
     }
 

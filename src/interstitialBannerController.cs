@@ -32,9 +32,8 @@ public class interstitialBannerController : MonoBehaviour
     /// </summary>
     public void Start()
     {
-        Image img = image.GetComponent<Image>();
-        img.sprite = texture; 
-        img.SetNativeSize();
+        image.sprite = texture; 
+        image.SetNativeSize();
         // Records whether the small banner was showing, then hides it while this ad is up.
         var banner = GameObject.FindGameObjectWithTag("banner");
         if(banner != null)
@@ -45,8 +44,8 @@ public class interstitialBannerController : MonoBehaviour
           
           // Fits the image to the screen height. Example: a 960-tall texture on a 1920 screen
           // gives 2, and the close button scales by the same factor.
-          float _scaleH = (float) Screen.height/ (float)texture.rect.height;
-          img.rectTransform.sizeDelta= new Vector2(texture.rect.width*_scaleH, Screen.height);
+          float _scaleH = Screen.height/ texture.rect.height;
+          image.rectTransform.sizeDelta= new Vector2(texture.rect.width*_scaleH, Screen.height);
           Sprite spr = closeBtn.GetComponent<Image>().sprite;
           closeBtn.GetComponent<RectTransform>().sizeDelta = spr.rect.size*_scaleH;
     }

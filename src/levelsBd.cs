@@ -68,8 +68,7 @@ using UnityEngine;
       }
 
       public lvlStuct[] getLvlsByType(string type) {
-        var tmp = levelStruct.Where(x => x.lvlKey.lvlType == type).OrderBy(y => y.lvlKey.lvlnum);
-        return tmp.ToArray();
+        return levelStruct.Where(x => x.lvlKey.lvlType == type).OrderBy(y => y.lvlKey.lvlnum).ToArray();
       }
       public lvlKey[] getNextTypeBy(string difficult, string typeLvl) {
         lvlStuct[] array = getLvlsBydifficultyKey(difficult);
@@ -89,9 +88,7 @@ using UnityEngine;
         return new lvlKey[0];
       }
       public lvlStuct getFirsLvlByDifficultyKey(string Difficulty) {
-        lvlStuct lvl = levelStruct.Where(x => x.lvlKey.difficultyKey == Difficulty).OrderBy(y => y.lvlKey.lvlnum).FirstOrDefault();
-
-        return lvl;
+        return levelStruct.Where(x => x.lvlKey.difficultyKey == Difficulty).OrderBy(y => y.lvlKey.lvlnum).FirstOrDefault();
       }
       public lvlStuct getNextLvlBy(lvlKey lvlKeyBefore) {
         lvlStuct[] currentDifPack = getLvlsBydifficultyKey(lvlKeyBefore.difficultyKey);
@@ -168,10 +165,9 @@ using UnityEngine;
           return lvlKey1.difficultyKey != lvlkey2.difficultyKey || lvlKey1.lvlType != lvlkey2.lvlType || !(lvlKey1.lvlnum == lvlkey2.lvlnum);
         }
         public override string ToString() {
-          return string.Format("difficultyKey:" + difficultyKey +
+          return "difficultyKey:" + difficultyKey +
                " lvlType:" + lvlType +
-               " lvlnum:" + lvlnum
-          , new object[0]);
+               " lvlnum:" + lvlnum;
         }
         public string getStringKey() {
           // For difficultyKey "a", lvlType "b" and lvlnum 3 this gives "a/b/3".

@@ -38,7 +38,7 @@ public class viewLvlBtn : MonoBehaviour
     private void OnNeedUnlock(string nameDiff)
     {
         nameDiff = nameDiff.ToLower();
-        if (nameDiff == _diffName.ToString())
+        if (nameDiff == _diffName)
         {
             if (Window.CountOpen == 0) { animationUnlock(); }
         }
