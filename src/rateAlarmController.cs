@@ -93,7 +93,7 @@ public class rateAlarmController : MonoBehaviour
         // Whole days since the first launch, so this is 0 on the first day.
         int nowDays = System.Convert.ToInt32(System.DateTime.Now.Ticks/System.TimeSpan.TicksPerDay - PlayerPrefs.GetInt("firstStartDay"));
         PlayerPrefs.SetInt("daysFromStart", nowDays);
-        // Until a window has been shown, one day must pass. ShowIfCan raises this to 7.
+        // Until a window has been shown, one day must pass. ShowIfCan raises this to _frequencyShown.
         _minDays=PlayerPrefs.GetInt("minDays", 1);
     }
 
@@ -123,7 +123,7 @@ public class rateAlarmController : MonoBehaviour
         if (PlayerPrefs.GetInt("daysFromStart", 0) >= this._minDays && !PlayerPrefs.HasKey(name_Dont_Show)&&PlayerPrefs.GetInt(name_count_Try, 0) > 0)
         {   
             this.ShowRateAlarm(parent);
-            PlayerPrefs.SetInt("minDays", 7);
+            PlayerPrefs.SetInt("minDays", _frequencyShown);
             PlayerPrefs.SetInt(name_count_Try, PlayerPrefs.GetInt(name_count_Try)-1);
             return true;
        }        
