@@ -124,8 +124,8 @@ public class createItemCell : MonoBehaviour,IBeginDragHandler, IEndDragHandler, 
         int posRow = -1;
         int posCol = -1;
         bool cannotPlace = false;
-        // Fills posRow, posCol and cannotPlace by reference. If cannotPlace is true after this or after the
-        // collision check, the copy flies back to the panel.
+        // Fills posRow, posCol and cannotPlace by reference. If cannotPlace is true after this or
+        // after the collision check, the copy flies back to the panel.
         Vector3 endLocal = GameSceneController._instance.gridController.getPositionAlignToCell(targetItem, ref cell, ref posRow, ref posCol,ref cannotPlace);
         Debug.LogError("position 1endLocal:" + targetItem.transform.position); 
         cellInfo target = GetComponent<cellInfo>();
